@@ -40,9 +40,12 @@ namespace EADiagramDump {
                     DumpPackageDiagrams(repository, project, package, targetLocation);
                 }
 
+                repository.CloseFile();
+                repository.Exit();
                 return 0;
             } else {
                 Console.WriteLine("Could not open file: " + eaFile);
+                repository.Exit();
                 return 4;
             }
         }

@@ -37,6 +37,15 @@ namespace EA {
             return package;
         }
 
+        public void CloseFile() {
+            diagrams.Clear();
+            Models.Clear();
+        }
+
+        // No host process stands behind this stand-in, so there is nothing to end.
+        public void Exit() {
+        }
+
         public Project GetProjectInterface() {
             return new Project(this);
         }
