@@ -78,8 +78,8 @@ namespace EADiagramDump {
         /// shorter than two characters after trimming makes Substring throw.
         /// </summary>
         static String DeparenthizeString(string s) {
-            var untrimmed = s.Trim();
-            return untrimmed.Substring(1, untrimmed.Length-2);
+            var trimmed = s.Trim();
+            return trimmed.Substring(1, trimmed.Length-2);
         }
     }
 }
